@@ -182,6 +182,14 @@ public class GameSceneManager : MonoBehaviour
 
     public void WaveCompleted()
     {
+        StartCoroutine(WaveCompletedASync());
+    }
+
+    IEnumerator WaveCompletedASync()
+    {
+        tmpWaveComplete.gameObject.SetActive(true);
+        yield return new WaitForSeconds(1.0f);
+        tmpWaveComplete.gameObject.SetActive(false);
     }
 
     public void LevelCompleted()
