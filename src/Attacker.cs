@@ -76,7 +76,7 @@ public class Attacker : MonoBehaviour
             other.GetComponent<Bullet>().BulletKilled();
             AttackerHit(true, true);
         }
-        else if (other.gameObject == _scene.goShield)
+        else if (other.gameObject == _scene.goShield && !_scene.gameOver)
         {
             int damage = GetDamage();
             attackFactory.ShieldHit(gameObject);

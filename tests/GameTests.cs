@@ -154,6 +154,7 @@ public class GameTests
         scene.ShieldLevel = 1;
         UnityPlayer.Run(10f);
         Assert.True(scene.gameOver);
+        Assert.Single(printed, "sound: shield-explosion");
         Assert.Equal("Best: 10", scene.txtScore.text);
         Assert.Equal(10, PlayerPrefs.GetInt("highScore"));
         Assert.EndsWith("% completed", scene.txtPercentage.text);
