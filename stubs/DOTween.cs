@@ -6,9 +6,9 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum Ease { Unset, Linear, InOutQuad }
+    public enum LoopType { Yoyo }
+    public enum RotateMode { Fast }
+    public enum Ease { InOutQuad }
 
     public class Tween
     {

@@ -100,7 +100,6 @@ namespace UnityEngine
         public Quaternion rotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
         public Transform parent;
-        public Vector3 localPosition { get => position; set => position = value; }
     }
 
     public class RectTransform : Component

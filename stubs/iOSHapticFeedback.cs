@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class iOSHapticFeedback
 {
-    public enum iOSFeedbackType { SelectionChange, ImpactLight, ImpactMedium, ImpactHeavy, Success, Warning, Failure, None }
+    public enum iOSFeedbackType { ImpactLight }
 
     public static iOSHapticFeedback Instance { get; } = new iOSHapticFeedback();
 
