@@ -549,7 +549,9 @@ public class AttackFactory : MonoBehaviour
 
         if (txt.Length > 0)
         {
-            // Ensures the last row is terminated so the loop can cut it out.
+            // A final line break is dropped, so no row holds only the \n; then the last row is
+            // terminated so the loop can cut it out.
+            txt = txt.TrimEnd('\r', '\n');
             if (!txt.EndsWith("\r"))
             {
                 txt += "\r";

@@ -14,7 +14,7 @@ public class OverlayPointsFactory : MonoBehaviour
         
         TextMeshPro pText = attackerPointsObject.GetComponentInChildren<TextMeshPro>();
         SpriteRenderer sr = attacker.GetComponent<SpriteRenderer>();
-        sr.sortingOrder = 100;
+        pText.sortingOrder = 100;
         pText.faceColor = (Color32) sr.color;
         pText.outlineColor = (Color32) Color.gray;
         attackerPointsObject.GetComponentInChildren<TextMeshPro>().text = "+" + points.ToString();

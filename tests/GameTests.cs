@@ -62,6 +62,8 @@ public class GameTests
     public void WavesSpawnOnTheClockFromTheLevelFile()
     {
         UnityPlayer.Run(1.1f);
+        // The level file ends with a line break, which loads as no row.
+        Assert.DoesNotContain(printed, p => p.StartsWith("error:"));
         // Level 1 starts with pattern 1 (four attackers) in colour set 1.
         string[] colours = { "#9283FFFF", "#593DC9FF", "#451E94FF", "#676AFBFF", "#423AB5FF", "#312497FF" };
         Assert.Equal(4, factory.AttackersList.Count);
