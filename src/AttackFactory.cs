@@ -551,11 +551,7 @@ public class AttackFactory : MonoBehaviour
         {
             // A final line break is dropped, so no row holds only the \n; then the last row is
             // terminated so the loop can cut it out.
-            txt = txt.TrimEnd('\r', '\n');
-            if (!txt.EndsWith("\r"))
-            {
-                txt += "\r";
-            }
+            txt = txt.TrimEnd('\r', '\n') + "\r";
 
             // The header row is skipped only when it starts with LevelID.
             if (txt.StartsWith("LevelID"))
