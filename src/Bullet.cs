@@ -28,8 +28,8 @@ public class Bullet : MonoBehaviour
     {
         //If bullet has gone off screen remove it - no point tracking it - still do a check incase we did not stop firing and bullet list is filling up with non existent bullets
         float x, y;
-        x = base.gameObject.transform.position.x;
-        y = base.gameObject.transform.position.y;
+        x = gameObject.transform.position.x;
+        y = gameObject.transform.position.y;
         // Bullets are removed once beyond x ±120 or y ±100.
         if (x > 120 || x < -120 || y > 100 || y < -100)
         {
@@ -42,8 +42,8 @@ public class Bullet : MonoBehaviour
     public void BulletKilled()
     {
         //Hide gameobject and destroy it shortly after
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
         // Deactivated first so it vanishes and stops updating at once, then destroyed 0.1 s later.
-        Destroy(base.gameObject, 0.1f);
+        Destroy(gameObject, 0.1f);
     }
 }
