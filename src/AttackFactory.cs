@@ -435,11 +435,11 @@ public class AttackFactory : MonoBehaviour
         GameObject aa;
         if (type == 0)
         {
-            aa = Instantiate(prefabAttackerSingle, loc.position, loc.rotation) as GameObject;
+            aa = Instantiate(prefabAttackerSingle, loc.position, loc.rotation);
         }
         else
         {
-            aa = Instantiate(prefabAttackerFiring, loc.position, loc.rotation) as GameObject;
+            aa = Instantiate(prefabAttackerFiring, loc.position, loc.rotation);
         }
         Attacker a = aa.GetComponentInChildren<Attacker>();
         // currentWave passed here becomes the attacker's wave index for WaveTracker.
@@ -510,7 +510,7 @@ public class AttackFactory : MonoBehaviour
         GameObject aa;
         // Integer Range excludes the upper bound, so prefabsPowerUps needs at least one entry.
         int rng = UnityEngine.Random.Range(0, prefabsPowerUps.Length); //Gets a value between 0-(length - 1)
-        aa = Instantiate(prefabsPowerUps[rng], mir, attackedKilledTransform.rotation) as GameObject;
+        aa = Instantiate(prefabsPowerUps[rng], mir, attackedKilledTransform.rotation);
 
         //Assign a parent and start function
         PowerUp p2 = aa.GetComponent<PowerUp>();

@@ -15,8 +15,8 @@ public class OverlayPointsFactory : MonoBehaviour
         TextMeshPro pText = attackerPointsObject.GetComponentInChildren<TextMeshPro>();
         SpriteRenderer sr = attacker.GetComponent<SpriteRenderer>();
         pText.sortingOrder = 100;
-        pText.faceColor = (Color32) sr.color;
-        pText.outlineColor = (Color32) Color.gray;
+        pText.faceColor = sr.color;
+        pText.outlineColor = Color.gray;
         attackerPointsObject.GetComponentInChildren<TextMeshPro>().text = "+" + points.ToString();
         attackerPointsObject.gameObject.SetActive(true);
         Destroy(attackerPointsObject.gameObject, 0.5f);
@@ -44,7 +44,7 @@ public class OverlayPointsFactory : MonoBehaviour
         TextMeshPro pText = attackerPointsObject.GetComponentInChildren<TextMeshPro>();
         
         SpriteRenderer sr = goShield.GetComponent<SpriteRenderer>();
-        pText.faceColor = (Color32)sr.color;
+        pText.faceColor = sr.color;
         pText.outlineColor = Color.yellow;
 
         attackerPointsObject.GetComponentInChildren<TextMeshPro>().text = "-" + points.ToString();
@@ -61,7 +61,7 @@ public class OverlayPointsFactory : MonoBehaviour
         TextMeshPro pText = attackerPointsObject.GetComponentInChildren<TextMeshPro>();
 
         SpriteRenderer sr = goShield.GetComponent<SpriteRenderer>();
-        pText.faceColor = (Color32)sr.color;
+        pText.faceColor = sr.color;
         pText.outlineColor = Color.yellow;
 
         attackerPointsObject.GetComponentInChildren<TextMeshPro>().text = "Perfect Shield Bonus +" + points.ToString();
