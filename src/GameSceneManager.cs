@@ -300,8 +300,8 @@ public class GameSceneManager : MonoBehaviour
 
     public void UpdateCompleted()
     {
-        int leftoverLevels = attackFactory.leveltotalAttackerCount - attackFactory.totalAttackerCount;
-        int comp = (int) ((float)leftoverLevels / (float)attackFactory.leveltotalAttackerCount * 100f);
+        int attackersKilled = attackFactory.leveltotalAttackerCount - attackFactory.totalAttackerCount;
+        int comp = (int) ((float)attackersKilled / (float)attackFactory.leveltotalAttackerCount * 100f);
         txtPercentage.text = comp.ToString() + "% completed";
     }
 
